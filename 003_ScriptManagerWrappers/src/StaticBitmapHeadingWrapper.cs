@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.ComponentModel;
 using System.Drawing.Design;
-using PropertyUserInterface;
 
 namespace ScriptManagerWrappers
 {
