@@ -404,8 +404,8 @@ namespace SimExternalData
 			// null.
 			if ((uint) iIndex <= 9u)
 			{
-				int entry = (int) ((CAirEntry**) m_pAirGroup->airEntries)[iIndex];
-				int scriptedEntity;
+				long entry = (long) ((CAirEntry**) m_pAirGroup->airEntries)[iIndex];
+				long scriptedEntity;
 				if (entry != 0)
 				{
 					// A non-null entry is shifted 52 bytes to the scripted-entity part, which is
@@ -439,8 +439,8 @@ namespace SimExternalData
 					CAirEntry** entrySlot = (CAirEntry**) ptr->airEntries;
 					do
 					{
-						int entry = *(int*) entrySlot;
-						int scriptedEntity;
+						long entry = *(long*) entrySlot;
+						long scriptedEntity;
 						if (entry != 0)
 						{
 							scriptedEntity = entry + 52;
