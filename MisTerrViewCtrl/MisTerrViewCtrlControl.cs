@@ -189,8 +189,7 @@ namespace MisTerrViewCtrl
                     // The value 5 combines DLGC_WANTARROWS (1) and DLGC_WANTALLKEYS (4). This lets
                     // arrow, tab and other navigation keys reach the KeyDown and KeyUp handlers
                     // instead of being used by the dialog to move focus.
-                    IntPtr temp = new IntPtr((int)5);
-                    m.Result = temp; // ...request arrow keys and all other keys...
+                    m.Result = new IntPtr(5); // ...request arrow keys and all other keys...
                 }
 
                 // ...and don't let this message pass any further

@@ -7,7 +7,7 @@ using ScriptManagerWrappers;
 namespace SimExternalData
 {
 	[DefaultMember("Item")]
-	[NativeClassIDAttribute((uint)864547861u, "CShipEntry::CLASSID")]
+	[NativeClassIDAttribute(864547861u, "CShipEntry::CLASSID")]
 	public partial class CShipEntry_Wrap : RefTargetWrapper
 	{
 		public unsafe CShipEntry_Wrap (CShipEntry* pShip)
@@ -59,11 +59,9 @@ namespace SimExternalData
 		{
 			get
 			{
-				sbyte* name = (sbyte*) m_pShipEntry->UnitName;
+				sbyte* name = m_pShipEntry->UnitName;
 				// A null native name gives null, not an empty string.
-				string result = ((name != null) ? new string(name) : null);
-				
-				return result;
+				return (name != null) ? new string(name) : null;
 			}
 		}
 
@@ -111,7 +109,7 @@ namespace SimExternalData
 	}
 
 	[DefaultMember("Item")]
-	[NativeClassIDAttribute((uint)553063960u, "CNavalbase::CLASSID")]
+	[NativeClassIDAttribute(553063960u, "CNavalbase::CLASSID")]
 	public partial class CNavalbase_Wrap : RefTargetWrapper
 	{
 		public unsafe CNavalbase_Wrap ()
@@ -155,7 +153,7 @@ namespace SimExternalData
 				CUnit* ptr = NativeGetUnit(m_pNavalbase);
 				if (ptr!=null)
 				{
-					sbyte* name = (sbyte*) ptr->unitModelEntryInfo.UnitName;
+					sbyte* name = ptr->unitModelEntryInfo.UnitName;
 					if (name != null)
 					{
 						result = new string(name);
@@ -180,8 +178,7 @@ namespace SimExternalData
 			{
 				CUnit* ptr = NativeGetUnit(m_pNavalbase);
 				// The map plane uses world x and z, so height is dropped.
-				System.Drawing.PointF result = new System.Drawing.PointF((float) ptr->posWld.x, (float) ptr->posWld.z);
-				return result;
+				return new System.Drawing.PointF((float) ptr->posWld.x, (float) ptr->posWld.z);
 			}
 		}
 		
@@ -246,7 +243,7 @@ namespace SimExternalData
 	}
 
 	[DefaultMember("Item")]
-	[NativeClassIDAttribute((uint)232983548u, "CAirEntry::CLASSID")]
+	[NativeClassIDAttribute(232983548u, "CAirEntry::CLASSID")]
 	public partial class CAirEntry_Wrap : RefTargetWrapper
 	{
 		public unsafe CAirEntry_Wrap (CAirEntry* pAirEntry)
@@ -291,7 +288,7 @@ namespace SimExternalData
 		{
 			get
 			{
-				return new string((sbyte*) m_pAirEntry->className);
+				return new string(m_pAirEntry->className);
 			}
 		}
 		
@@ -314,7 +311,7 @@ namespace SimExternalData
 	}
 
 	[DefaultMember("Item")]
-	[NativeClassIDAttribute((uint)476556908u, "CAirGroup::CLASSID")]
+	[NativeClassIDAttribute(476556908u, "CAirGroup::CLASSID")]
 	public partial class CAirGroup_Wrap : RefTargetWrapper
 	{
 		public unsafe CAirGroup_Wrap (CAirGroup* pAirGroup)
@@ -360,7 +357,7 @@ namespace SimExternalData
 			get
 			{
 				// The group name is read as a native char string with no null check.
-				return new string((sbyte*) m_pAirGroup->groupName);
+				return new string(m_pAirGroup->groupName);
 			}
 		}
 		
@@ -464,7 +461,7 @@ namespace SimExternalData
 		}
 	}
 
-	[NativeClassIDAttribute((uint)935219697u, "CAirbase::CLASSID")]
+	[NativeClassIDAttribute(935219697u, "CAirbase::CLASSID")]
 	[DefaultMember("Item")]
 	public partial class CAirbase_Wrap : RefTargetWrapper
 	{
@@ -492,9 +489,7 @@ namespace SimExternalData
 			get
 			{
 				sbyte* ptr = NativeGetName(m_pAirbase);
-				string result = ((ptr != null) ? new string(ptr) : null);
-			
-				return result;
+				return (ptr != null) ? new string(ptr) : null;
 			}
 		}
 		
@@ -531,9 +526,7 @@ namespace SimExternalData
 				ae = null;
 			}
 			sbyte* ptr2 = NativeGetAirEntryDisplayName(m_pAirbase, ae);
-			string result = ((ptr2 != null) ? new string(ptr2) : null);
-			
-			return result;
+			return (ptr2 != null) ? new string(ptr2) : null;
 		}
 		
 		public unsafe EUnitTypeMng GetAirEntryUnitType (CAirEntry_Wrap airentry)
@@ -557,13 +550,13 @@ namespace SimExternalData
 			{
 				ae = null;
 			}
-			return (EUnitTypeMng) NativeGetAirEntryUnitType(m_pAirbase, ae);
+			return NativeGetAirEntryUnitType(m_pAirbase, ae);
 			
 		}
 		
 	}
 
-	[NativeClassIDAttribute((uint)629011699u, "CCampaignProject::CLASSID")]
+	[NativeClassIDAttribute(629011699u, "CCampaignProject::CLASSID")]
 	[DefaultMember("Item")]
 	public partial class CCampaignProject_Wrap : RefTargetWrapper
 	{
@@ -609,7 +602,7 @@ namespace SimExternalData
 		{
 			get
 			{
-				return new string((sbyte*) m_pProject->groupTypeNamesIniFilename);
+				return new string(m_pProject->groupTypeNamesIniFilename);
 			}
 		}
 		
@@ -617,7 +610,7 @@ namespace SimExternalData
 		{
 			get
 			{
-				return new string((sbyte*) m_pProject->groupTypeDefinitionsIniFilename);
+				return new string(m_pProject->groupTypeDefinitionsIniFilename);
 			}
 		}
 		
@@ -727,7 +720,7 @@ namespace SimExternalData
 	}
 
 	[DefaultMember("Item")]
-	[NativeClassIDAttribute((uint)19655719u, "CUserProfileCareerHistory::CLASSID")]
+	[NativeClassIDAttribute(19655719u, "CUserProfileCareerHistory::CLASSID")]
 	public partial class CUserProfileCareerHistory_Wrap : RefTargetWrapper
 	{
 		public unsafe CUserProfileCareerHistory_Wrap (CUserProfileCareerHistory* pUserProfileCareerHistory)
@@ -814,10 +807,8 @@ namespace SimExternalData
 			get
 			{
 				// A null pointer gives null, not an empty string.
-				sbyte* campaign = (sbyte*) m_pUserProfileCareerHistory->CampaignToProgressTo;
-				string result = ((campaign != null) ? new string(campaign) : null);
-				
-				return result;
+				sbyte* campaign = m_pUserProfileCareerHistory->CampaignToProgressTo;
+				return (campaign != null) ? new string(campaign) : null;
 			}
 		}
 		
@@ -825,10 +816,8 @@ namespace SimExternalData
 		{
 			get
 			{
-				sbyte* campaign = (sbyte*) m_pUserProfileCareerHistory->CampaignToStart;
-				string result = ((campaign != null) ? new string(campaign) : null);
-				
-				return result;
+				sbyte* campaign = m_pUserProfileCareerHistory->CampaignToStart;
+				return (campaign != null) ? new string(campaign) : null;
 			}
 		}
 		
