@@ -136,10 +136,10 @@ namespace SimExternalData
 		/// </summary>
 		private unsafe void DestroyMe ()
 		{
-			CNavalbase* ptr = m_pNavalbase;
-			if (ptr!=null)
+			CNavalbase* navalbase = m_pNavalbase;
+			if (navalbase!=null)
 			{
-				NativeDestroy(ptr);
+				NativeDestroy(navalbase);
 			}
 		}
 		
@@ -150,10 +150,10 @@ namespace SimExternalData
 				string result = null;
 				
 				// This gives a null name when the base has no unit or the unit has no name.
-				CUnit* ptr = NativeGetUnit(m_pNavalbase);
-				if (ptr!=null)
+				CUnit* unit = NativeGetUnit(m_pNavalbase);
+				if (unit!=null)
 				{
-					sbyte* name = ptr->unitModelEntryInfo.UnitName;
+					sbyte* name = unit->unitModelEntryInfo.UnitName;
 					if (name != null)
 					{
 						result = new string(name);
@@ -176,9 +176,9 @@ namespace SimExternalData
 		{
 			get
 			{
-				CUnit* ptr = NativeGetUnit(m_pNavalbase);
+				CUnit* unit = NativeGetUnit(m_pNavalbase);
 				// The map plane uses world x and z, so height is dropped.
-				return new System.Drawing.PointF((float) ptr->posWld.x, (float) ptr->posWld.z);
+				return new System.Drawing.PointF((float) unit->posWld.x, (float) unit->posWld.z);
 			}
 		}
 		
@@ -426,14 +426,14 @@ namespace SimExternalData
 			{
 				int i;
 				
-				CAirGroup* ptr = m_pAirGroup;
+				CAirGroup* group = m_pAirGroup;
 				// The array is sized from the count read here.
-				int entriesNo = ptr->EtysNoInGr;
+				int entriesNo = group->EtysNoInGr;
 				CAirEntry_Wrap[] returnVal = new CAirEntry_Wrap[entriesNo];
 				i = 0;
 				if (0 < entriesNo)
 				{
-					CAirEntry** entrySlot = (CAirEntry**) ptr->airEntries;
+					CAirEntry** entrySlot = (CAirEntry**) group->airEntries;
 					do
 					{
 						long entry = *(long*) entrySlot;
@@ -451,9 +451,9 @@ namespace SimExternalData
 						++entrySlot;
 						// The group pointer and entry count are read again on every pass, so the
 						// loop condition follows the live native count, not the array length.
-						ptr = m_pAirGroup;
+						group = m_pAirGroup;
 					}
-					while (i < ptr->EtysNoInGr);
+					while (i < group->EtysNoInGr);
 				}
 				
 				return returnVal;
@@ -488,8 +488,8 @@ namespace SimExternalData
 		{
 			get
 			{
-				sbyte* ptr = NativeGetName(m_pAirbase);
-				return (ptr != null) ? new string(ptr) : null;
+				sbyte* name = NativeGetName(m_pAirbase);
+				return (name != null) ? new string(name) : null;
 			}
 		}
 		
@@ -508,13 +508,13 @@ namespace SimExternalData
 			
 			if (airentry != null)
 			{
-				sRefTarget* ptr = airentry.InnerPointer;
-				if (ptr != null)
+				sRefTarget* refTarget = airentry.InnerPointer;
+				if (refTarget != null)
 				{
 					// InnerPointer sits 8 bytes into the CAirEntry, so 8 is subtracted to get the
 					// entry's start. A null wrapper or a null inner pointer is passed on as a null
 					// entry.
-					ae = (CAirEntry*) ((byte*) ptr - 8);
+					ae = (CAirEntry*) ((byte*) refTarget - 8);
 				}
 				else
 				{
@@ -525,8 +525,8 @@ namespace SimExternalData
 			{
 				ae = null;
 			}
-			sbyte* ptr2 = NativeGetAirEntryDisplayName(m_pAirbase, ae);
-			return (ptr2 != null) ? new string(ptr2) : null;
+			sbyte* displayName = NativeGetAirEntryDisplayName(m_pAirbase, ae);
+			return (displayName != null) ? new string(displayName) : null;
 		}
 		
 		public unsafe EUnitTypeMng GetAirEntryUnitType (CAirEntry_Wrap airentry)
@@ -535,11 +535,11 @@ namespace SimExternalData
 			
 			if (airentry != null)
 			{
-				sRefTarget* ptr = airentry.InnerPointer;
-				if (ptr != null)
+				sRefTarget* refTarget = airentry.InnerPointer;
+				if (refTarget != null)
 				{
 					// The same 8-byte adjustment as in GetAirEntryDisplayName applies here.
-					ae = (CAirEntry*) ((byte*) ptr - 8);
+					ae = (CAirEntry*) ((byte*) refTarget - 8);
 				}
 				else
 				{
