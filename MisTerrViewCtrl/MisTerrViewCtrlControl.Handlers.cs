@@ -108,14 +108,14 @@ namespace MisTerrViewCtrl
     /// <summary>
     /// The handles by which the native side reaches a managed object: a GCHandle as IntPtr.
     /// </summary>
-    internal static class Module1
+    internal static class ManagedInterfaces
     {
         public static IntPtr getManagedInterface(object managed)
         {
             return GCHandle.ToIntPtr(GCHandle.Alloc(managed));
         }
 
-        public static IntPtr FindHeapInterface(object managed)
+        public static IntPtr getHScrollInterface(object managed)
         {
             return getManagedInterface(managed);
         }

@@ -94,7 +94,7 @@ namespace MisTerrViewCtrl
             // This flag is set only after every setup step has finished. If any step throws, the
             // finally block releases the partly built control before the exception leaves the
             // constructor.
-            bool bHeap = false;
+            bool bConstructed = false;
 
             try
             {
@@ -105,17 +105,17 @@ namespace MisTerrViewCtrl
                 InitializeComponent();
                 // These handles are taken after InitializeComponent, because the scroll bars they
                 // refer to exist only once it has run.
-                ipThisCtrl = Module1.getManagedInterface(this);
-                ipHSBCtrl = Module1.FindHeapInterface(hScrollBar1);
-                ipVSBCtrl = Module1.getVScrollInterface(vScrollBar1);
+                ipThisCtrl = ManagedInterfaces.getManagedInterface(this);
+                ipHSBCtrl = ManagedInterfaces.getHScrollInterface(hScrollBar1);
+                ipVSBCtrl = ManagedInterfaces.getVScrollInterface(vScrollBar1);
 
-                bHeap = true;
+                bConstructed = true;
             }
             finally
             {
                 // This runs only on the failure path. A control that is fully built is disposed
                 // later through the Dispose override.
-                if (!bHeap)
+                if (!bConstructed)
                     base.Dispose(true);
             }
         }
